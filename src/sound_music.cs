@@ -1,0 +1,29 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class sound_music : MonoBehaviour {
+	
+	public void Start () {
+		// Same rule as sound effects: 0, or unset, means music on.
+		if(PlayerPrefs.GetInt("sound_music") == 0){
+			((Toggle)this.gameObject.GetComponent (typeof(Toggle) )).isOn = true;	
+		}else{
+			((Toggle)this.gameObject.GetComponent (typeof(Toggle) )).isOn = false;	
+		}
+	}
+	
+	public void Update () {
+
+	}
+	
+	public void check () {
+		bool a = true;
+		
+		// Only saves the flag; playback changes when sound_music_check next starts.
+		if( ((Toggle)this.gameObject.GetComponent (typeof(Toggle) )).isOn == a){
+			PlayerPrefs.SetInt("sound_music", 0);
+		}else{
+			PlayerPrefs.SetInt("sound_music", 1);
+		}
+	}
+}
