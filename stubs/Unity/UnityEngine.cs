@@ -345,7 +345,7 @@ namespace UnityEngine
 
 	public struct Ray
 	{
-		public Vector3 origin, direction;
+		public Vector3 origin;
 	}
 
 	public struct RaycastHit
@@ -362,7 +362,7 @@ namespace UnityEngine
 	public class Camera : Behaviour
 	{
 		public static Camera main => GameObject.all.Select(g => g.GetComponent<Camera>()).FirstOrDefault(c => c);
-		public Ray ScreenPointToRay(Vector3 p) => new Ray { origin = transform.position + new Vector3((p.x - Screen.width / 2f) / 100, (p.y - Screen.height / 2f) / 100, 0), direction = new Vector3(0, 0, 1) };
+		public Ray ScreenPointToRay(Vector3 p) => new Ray { origin = transform.position + new Vector3((p.x - Screen.width / 2f) / 100, (p.y - Screen.height / 2f) / 100, 0) };
 		public Vector3 WorldToScreenPoint(Vector3 p) => (p - transform.position) * 100 + new Vector3(Screen.width / 2f, Screen.height / 2f, 0);
 	}
 
