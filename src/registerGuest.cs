@@ -8,8 +8,10 @@ public class registerGuest : MonoBehaviour {
 	[System.NonSerialized]
 	public static bool created = false;
 	public IEnumerator Start () {
-		if(created)
-			Destroy(this.gameObject);	
+		if(created){
+			Destroy(this.gameObject);
+			yield break;
+		}
 		created = true;
 		DontDestroyOnLoad(this.gameObject);
 		

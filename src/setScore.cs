@@ -11,8 +11,8 @@ public class setScore : MonoBehaviour {
 		if(PlayerPrefs.GetFloat("totalscore") < PlayerPrefs.GetFloat("score"))
 			PlayerPrefs.SetFloat("totalscore",PlayerPrefs.GetFloat("score"));
 		handler.totalscore = PlayerPrefs.GetFloat("totalscore");
-		if(PlayerPrefs.GetFloat("score_daily"+DateTime.Now.Day+DateTime.Now.Month+DateTime.Now.Year) < PlayerPrefs.GetFloat("score"))
-			PlayerPrefs.SetFloat("score_daily"+DateTime.Now.Day+DateTime.Now.Month+DateTime.Now.Year,PlayerPrefs.GetFloat("score"));
+		if(PlayerPrefs.GetFloat("score_daily"+DateTime.Now.Day+"_"+DateTime.Now.Month+"_"+DateTime.Now.Year) < PlayerPrefs.GetFloat("score"))
+			PlayerPrefs.SetFloat("score_daily"+DateTime.Now.Day+"_"+DateTime.Now.Month+"_"+DateTime.Now.Year,PlayerPrefs.GetFloat("score"));
 	}
 	
 	public void Start () {
@@ -22,7 +22,7 @@ public class setScore : MonoBehaviour {
 			handler.challenge_no = string.Empty;
 		if(handler.challenge_status == null)
 			handler.challenge_status = string.Empty;
-		StartCoroutine (Score (handler.totalscore, handler.score,PlayerPrefs.GetFloat("score_daily"+DateTime.Now.Day+DateTime.Now.Month+DateTime.Now.Year)));
+		StartCoroutine (Score (handler.totalscore, handler.score,PlayerPrefs.GetFloat("score_daily"+DateTime.Now.Day+"_"+DateTime.Now.Month+"_"+DateTime.Now.Year)));
 	}
 	
 	public IEnumerator Score(float score_total, float score_current, float score_daily) {
@@ -42,7 +42,9 @@ public class setScore : MonoBehaviour {
 		WWW w = new WWW (url, form);
 		yield return w;
 		
-		Debug.Log("SCORE REGISTERED");
+		if(string.IsNullOrEmpty(w.error))
+			Debug.Log("SCORE REGISTERED");
+		else Debug.LogWarning("SCORE ERROR: " + w.error);
 		
 		Destroy(this.gameObject);
 	}

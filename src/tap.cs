@@ -115,7 +115,7 @@ public class tap : MonoBehaviour
 			Color color = renderer.material.color;
 			color.a = a;
 			renderer.material.color = color;
-			if (renderer.material.color.a <= 0 && !audio.isPlaying)
+			if (renderer.material.color.a <= 0 && (!audio || !audio.isPlaying))
 				Destroy(gameObject);
 		}
 	}

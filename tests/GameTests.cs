@@ -91,6 +91,10 @@ public class Play : Scene
 		Screens.Falling(2, 0, obstacle: true).OnCollisionEnter(landing);
 		Screens.Falling(4, 0, powerUp: true).OnCollisionEnter(landing);
 		Assert.Equal((2, 9), (handler.chance, handler.inventory));
+		var silent = Screens.Make("silent", null, typeof(Rigidbody), typeof(Renderer), typeof(tap)).GetComponent<tap>();
+		silent.OnCollisionEnter(landing);
+		Engine.Run(60);
+		Assert.False(silent.gameObject);
 	}
 
 	[Fact]

@@ -64,7 +64,7 @@ public class Online : Scene
 		PlayerPrefs.SetFloat("totalscore", 100);
 		handler.score = 70;
 		Assert.Equal("100", Screens.Score().text);
-		Assert.Equal((70f, 70f), (PlayerPrefs.GetFloat("score"), PlayerPrefs.GetFloat("score_daily" + DateTime.Now.Day + DateTime.Now.Month + DateTime.Now.Year)));
+		Assert.Equal((70f, 70f), (PlayerPrefs.GetFloat("score"), PlayerPrefs.GetFloat("score_daily" + DateTime.Now.Day + "_" + DateTime.Now.Month + "_" + DateTime.Now.Year)));
 		handler.score = 130;
 		Assert.Equal("130", Screens.Score().text);
 		var form = new WWWForm();
