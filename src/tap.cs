@@ -55,7 +55,7 @@ public class tap : MonoBehaviour
 		}
 		if (Input.GetMouseButtonDown(0))
 		{
-			Ray ray = Camera.main.camera.ScreenPointToRay(Input.mousePosition);
+			Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
 			RaycastHit hit;
 			if (Physics.Raycast(ray, out hit))
 			{
