@@ -17,10 +17,8 @@ public class sound : MonoBehaviour {
 	}
 	
 	public void check () {
-		bool a = true;
-		
 		// Stores the inverted flag (on is 0) and applies the volume at once.
-		if( ((Toggle)this.gameObject.GetComponent (typeof(Toggle) )).isOn == a){
+		if( ((Toggle)this.gameObject.GetComponent (typeof(Toggle) )).isOn){
 			PlayerPrefs.SetInt("sound_effect", 0);
 			AudioListener.volume = 1;
 		}else{

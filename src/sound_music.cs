@@ -17,10 +17,8 @@ public class sound_music : MonoBehaviour {
 	}
 	
 	public void check () {
-		bool a = true;
-		
 		// Only saves the flag; playback changes when sound_music_check next starts.
-		if( ((Toggle)this.gameObject.GetComponent (typeof(Toggle) )).isOn == a){
+		if( ((Toggle)this.gameObject.GetComponent (typeof(Toggle) )).isOn){
 			PlayerPrefs.SetInt("sound_music", 0);
 		}else{
 			PlayerPrefs.SetInt("sound_music", 1);

@@ -111,9 +111,8 @@ public class tap : MonoBehaviour
 		{
 			// Alpha drops 0.02 per frame, so a fully opaque object takes about 50 frames to
 			// vanish, and it waits for its sound to finish.
-			float a = renderer.material.color.a - 0.02f;
 			Color color = renderer.material.color;
-			color.a = a;
+			color.a -= 0.02f;
 			renderer.material.color = color;
 			if (renderer.material.color.a <= 0 && (!audio || !audio.isPlaying))
 				Destroy(gameObject);
