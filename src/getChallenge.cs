@@ -29,10 +29,10 @@ public class getChallenge : MonoBehaviour
 				if( data[i]["player_name"].Value != ""){
 					this.transform.GetChild(i).gameObject.SetActive(true);
 				}
-				((Text)this.transform.GetChild(i).transform.FindChild("name1").GetComponent(typeof(Text))).text = data[i]["player_name"].Value; 
-				((Text)this.transform.GetChild(i).transform.FindChild("score1").GetComponent(typeof(Text))).text = data[i]["player_score"].Value; 
-				((Text)this.transform.GetChild(i).transform.FindChild("name2").GetComponent(typeof(Text))).text = data[i]["enemy_name"].Value;
-				((Text)this.transform.GetChild(i).transform.FindChild("score2").GetComponent(typeof(Text))).text = data[i]["enemy_score"].Value;
+				this.transform.GetChild(i).transform.FindChild("name1").GetComponent<Text>().text = data[i]["player_name"].Value; 
+				this.transform.GetChild(i).transform.FindChild("score1").GetComponent<Text>().text = data[i]["player_score"].Value; 
+				this.transform.GetChild(i).transform.FindChild("name2").GetComponent<Text>().text = data[i]["enemy_name"].Value;
+				this.transform.GetChild(i).transform.FindChild("score2").GetComponent<Text>().text = data[i]["enemy_score"].Value;
 				// The stored preference keyed by the challenge "no" is set to 1 after a life is
 				// given, so each finished challenge grants one life only, across sessions.
 				if( data[i]["player_score"].Value != "" && data[i]["enemy_score"].Value != "" && PlayerPrefs.GetInt(data[i]["no"].Value) != 1){
@@ -42,15 +42,15 @@ public class getChallenge : MonoBehaviour
 					message.SetActive(true);
 				}
 				// An empty enemy score means the opponent has not played yet.
-				if(((Text)this.transform.GetChild(i).transform.FindChild("score2").GetComponent(typeof(Text))).text == ""){
-					((Text)this.transform.GetChild(i).transform.FindChild("score2").GetComponent(typeof(Text))).text = "WAIT";
+				if(this.transform.GetChild(i).transform.FindChild("score2").GetComponent<Text>().text == ""){
+					this.transform.GetChild(i).transform.FindChild("score2").GetComponent<Text>().text = "WAIT";
 				}
 				// Closed challenges lose their challenge button; open ones pass their "no" to
 				// accept_challenge.
 				if(data[i]["status"].Value == "close"){
 					Destroy(this.transform.GetChild(i).transform.FindChild("challenge").gameObject);
 				}else{
-					((accept_challenge)this.transform.GetChild(i).transform.FindChild("challenge").GetComponent(typeof(accept_challenge))).no = data[i]["no"].Value; 
+					this.transform.GetChild(i).transform.FindChild("challenge").GetComponent<accept_challenge>().no = data[i]["no"].Value; 
 				}
 			}
 		}else{

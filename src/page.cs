@@ -12,8 +12,8 @@ public class page : MonoBehaviour {
 			yield return new WaitForSeconds(timer);
 			
 			if(!String.IsNullOrEmpty(scene))
-				if((screenFader)GetComponent(typeof(screenFader)))
-					StartCoroutine (((screenFader)GetComponent(typeof(screenFader))).SceneEnding(scene));
+				if(GetComponent<screenFader>())
+					StartCoroutine (GetComponent<screenFader>().SceneEnding(scene));
 				else
 					Application.LoadLevel(scene);
 		}
@@ -23,8 +23,8 @@ public class page : MonoBehaviour {
 		if(scene != String.Empty && Input.GetMouseButtonDown(0) && timer == 0){
 			if(audio)
 				audio.Play();
-			if((screenFader)GetComponent(typeof(screenFader)))
-				StartCoroutine (((screenFader)GetComponent(typeof(screenFader))).SceneEnding(scene));
+			if(GetComponent<screenFader>())
+				StartCoroutine (GetComponent<screenFader>().SceneEnding(scene));
 			else
 				Application.LoadLevel(scene);
 		}
@@ -34,8 +34,8 @@ public class page : MonoBehaviour {
 		Time.timeScale = 1;
 		if(audio)
 			audio.Play();
-		if((screenFader)GetComponent(typeof(screenFader)))
-			StartCoroutine (((screenFader)GetComponent(typeof(screenFader))).SceneEnding(lvl));
+		if(GetComponent<screenFader>())
+			StartCoroutine (GetComponent<screenFader>().SceneEnding(lvl));
 		else
 			Application.LoadLevel(lvl);
 	}

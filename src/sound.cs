@@ -6,9 +6,9 @@ public class sound : MonoBehaviour {
 	public void Start () {
 		// Toggle on matches stored 0, which is also the default when unset.
 		if(PlayerPrefs.GetInt("sound_effect") == 0){
-			((Toggle)this.gameObject.GetComponent (typeof(Toggle) )).isOn = true;	
+			this.gameObject.GetComponent<Toggle>().isOn = true;	
 		}else{
-			((Toggle)this.gameObject.GetComponent (typeof(Toggle) )).isOn = false;	
+			this.gameObject.GetComponent<Toggle>().isOn = false;	
 		}
 	}
 	
@@ -18,7 +18,7 @@ public class sound : MonoBehaviour {
 	
 	public void check () {
 		// Stores the inverted flag (on is 0) and applies the volume at once.
-		if( ((Toggle)this.gameObject.GetComponent (typeof(Toggle) )).isOn){
+		if( this.gameObject.GetComponent<Toggle>().isOn){
 			PlayerPrefs.SetInt("sound_effect", 0);
 			AudioListener.volume = 1;
 		}else{

@@ -6,9 +6,9 @@ public class sound_music : MonoBehaviour {
 	public void Start () {
 		// Same rule as sound effects: 0, or unset, means music on.
 		if(PlayerPrefs.GetInt("sound_music") == 0){
-			((Toggle)this.gameObject.GetComponent (typeof(Toggle) )).isOn = true;	
+			this.gameObject.GetComponent<Toggle>().isOn = true;	
 		}else{
-			((Toggle)this.gameObject.GetComponent (typeof(Toggle) )).isOn = false;	
+			this.gameObject.GetComponent<Toggle>().isOn = false;	
 		}
 	}
 	
@@ -18,7 +18,7 @@ public class sound_music : MonoBehaviour {
 	
 	public void check () {
 		// Only saves the flag; playback changes when sound_music_check next starts.
-		if( ((Toggle)this.gameObject.GetComponent (typeof(Toggle) )).isOn){
+		if( this.gameObject.GetComponent<Toggle>().isOn){
 			PlayerPrefs.SetInt("sound_music", 0);
 		}else{
 			PlayerPrefs.SetInt("sound_music", 1);

@@ -77,7 +77,6 @@ namespace UnityEngine
 		public AudioSource audio => GetComponent<AudioSource>();
 		public GUITexture guiTexture => GetComponent<GUITexture>();
 		public T GetComponent<T>() where T : Component => gameObject.GetComponent<T>();
-		public Component GetComponent(Type type) => gameObject.GetComponent(type);
 	}
 
 	public class Behaviour : Component
