@@ -16,8 +16,7 @@ public class friend_list : MonoBehaviour
 	
 	public virtual IEnumerator collect_info()
 	{
-		string url;
-		url = "https://graph.facebook.com/me?fields=id,first_name,friends.limit(100).fields(name,id)&access_token=" + PlayerPrefs.GetString("AccessToken");
+		string url = "https://graph.facebook.com/me?fields=id,first_name,friends.limit(100).fields(name,id)&access_token=" + PlayerPrefs.GetString("AccessToken");
 		WWW www = new WWW(url);
 		yield return www;
 		PlayerPrefs.SetString("facebook_friends", www.text);
@@ -36,8 +35,7 @@ public class friend_list : MonoBehaviour
 		// past the end of the array.
 		while(data["friends"]["data"][index]["name"].Value != string.Empty)
 		{
-			GameObject obj;
-			obj = (GameObject)Instantiate(Resources.Load("Friend"));
+			GameObject obj = (GameObject)Instantiate(Resources.Load("Friend"));
 			obj.transform.SetParent(this.transform);
 			obj.transform.FindChild("name").GetComponent<Text>().text = data["friends"]["data"][index]["name"].Value;
 			obj.transform.localPosition = Vector3.zero;
