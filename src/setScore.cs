@@ -6,7 +6,7 @@ using System.Text;
 [System.Serializable]
 public class setScore : MonoBehaviour {
 	public void Awake(){
-		Application.DontDestroyOnLoad(this.gameObject);		
+		DontDestroyOnLoad(this.gameObject);		
 		PlayerPrefs.SetFloat("score",handler.score);
 		if(PlayerPrefs.GetFloat("totalscore") < PlayerPrefs.GetFloat("score"))
 			PlayerPrefs.SetFloat("totalscore",PlayerPrefs.GetFloat("score"));

@@ -183,7 +183,6 @@ namespace UnityEngine
 	public static class Application
 	{
 		public static string loadedLevelName;
-		public static void DontDestroyOnLoad(Object o) => Object.DontDestroyOnLoad(o);
 		public static void OpenURL(string url) => Debug.Log("OpenURL " + url);
 
 		public static void LoadLevel(string name)
